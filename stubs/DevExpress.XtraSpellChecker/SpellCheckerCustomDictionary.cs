@@ -1,0 +1,39 @@
+// Stand-in for the vendor's spell-checker library, which NuGet does not serve: only the members
+// that PELDEBEX.Client.Language calls.
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+
+namespace DevExpress.XtraSpellChecker
+{
+    /// <summary>
+    /// A user's word list: a plain-text file with one word a line.
+    /// </summary>
+    public class SpellCheckerCustomDictionary : ISpellCheckerDictionary
+    {
+        private readonly string dictionaryPath;
+        private readonly HashSet<string> words = new HashSet<string>();
+
+        public SpellCheckerCustomDictionary(string dictionaryPath, CultureInfo culture)
+        {
+            this.dictionaryPath = dictionaryPath;
+            Culture = culture;
+        }
+
+        public CultureInfo Culture { get; }
+
+        /// <summary>
+        /// Reads the words of the file; until then the list is empty.
+        /// </summary>
+        public void Load()
+        {
+            words.UnionWith(File.ReadAllLines(dictionaryPath).Select(o => o.Trim()).Where(o => o.Length > 0));
+        }
+
+        public bool Contains(string word)
+        {
+            return words.Contains(word);
+        }
+    }
+}
