@@ -64,7 +64,7 @@ namespace PELDEBEX.Client.Language
 
             Logger.LogDebug("Project Culture Info:{Culture}");
 
-            languageFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Language\");
+            languageFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Language");
             if (!Directory.Exists(languageFolder))
             {
                 Directory.CreateDirectory(languageFolder);
@@ -240,8 +240,8 @@ namespace PELDEBEX.Client.Language
 
         /// <summary>
         /// Returns an empty string before Init, when the key is missing, or on a lookup error, and
-        /// never null. The literal two-character sequences \r and \n are turned into real line
-        /// breaks, so "A\nB" becomes two lines.
+        /// never null. The literal sequences \r\n, \r and \n are each turned into one real line
+        /// break, so "A\nB" and "A\r\nB" become two lines.
         /// </summary>
         public static string GetString(string key)
         {
@@ -269,6 +269,7 @@ namespace PELDEBEX.Client.Language
                 }
                 else
                 {
+                    returnValue = returnValue.Replace("\\r\\n", Environment.NewLine);
                     returnValue = returnValue.Replace("\\r", Environment.NewLine);
                     returnValue = returnValue.Replace("\\n", Environment.NewLine);
                 }
@@ -309,8 +310,8 @@ namespace PELDEBEX.Client.Language
         }
 
         /// <summary>
-        /// An empty result from the formatted lookup falls back to defaultValue unformatted; args
-        /// are not applied to it.
+        /// An empty result from the formatted lookup falls back to defaultValue, formatted with the
+        /// same args.
         /// </summary>
         public static string GetStringDefault(string key, string defaultValue, params object[] args)
         {
@@ -322,7 +323,7 @@ namespace PELDEBEX.Client.Language
 
             if (!string.IsNullOrEmpty(defaultValue))
             {
-                return defaultValue;
+                return string.Format(defaultValue, args);
             }
 
             return string.Empty;

@@ -26,7 +26,7 @@ namespace PELDEBEX.Client.Language
         /// </summary>
         public static void Init()
         {
-            _dictionaryPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Language\");
+            _dictionaryPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Language");
             _addedCustomDictionaries = new Dictionary<CultureInfo, ISpellCheckerDictionary>();
             _addedCustomDictionariesForRemote = new Dictionary<CultureInfo, ISpellCheckerDictionary>();
             _invariantLanguageDictionary = LoadDictionaryByCulture(CultureInfo.InvariantCulture, "en_US");
@@ -81,9 +81,8 @@ namespace PELDEBEX.Client.Language
         {
             // Takes an exact name match, or failing that the first supported culture with the same
             // parent. For example, de-AT can use a de-DE folder when both have the parent "de".
-            var specificCulture = _supportedCultures.FirstOrDefault(o =>
-                o.Name == cultureInfo.Name ||
-                o.Parent.Name == cultureInfo.Parent.Name);
+            var specificCulture = _supportedCultures.FirstOrDefault(o => o.Name == cultureInfo.Name) ??
+                _supportedCultures.FirstOrDefault(o => o.Parent.Name == cultureInfo.Parent.Name);
             if (specificCulture == null)
             {
                 return null;
