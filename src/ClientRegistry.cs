@@ -18,8 +18,8 @@ namespace PELDEBEX.Client.Global
             "PELDEBEX.Client.TaticalSystem", "Globalization.txt");
 
         private static readonly IDictionary<string, string> Saved = File.Exists(SettingsFile)
-            ? File.ReadAllLines(SettingsFile).Where(o => o.Contains('='))
-                .ToDictionary(o => o.Substring(0, o.IndexOf('=')), o => o.Substring(o.IndexOf('=') + 1))
+            ? File.ReadAllLines(SettingsFile).Select(o => o.Split('=', 2)).Where(o => o.Length == 2)
+                .ToDictionary(o => o[0], o => o[1])
             : new Dictionary<string, string>();
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace DevExpress.XtraSpellChecker
     /// </summary>
     public class HunspellDictionary : ISpellCheckerDictionary
     {
-        private WordList wordList;
+        private WordList _wordList;
 
         public CultureInfo Culture { get; set; }
 
@@ -23,12 +23,12 @@ namespace DevExpress.XtraSpellChecker
         /// </summary>
         public void Load()
         {
-            wordList = WordList.CreateFromFiles(DictionaryPath, GrammarPath);
+            _wordList = WordList.CreateFromFiles(DictionaryPath, GrammarPath);
         }
 
         public bool Contains(string word)
         {
-            return wordList != null && wordList.Check(word);
+            return _wordList != null && _wordList.Check(word);
         }
     }
 }

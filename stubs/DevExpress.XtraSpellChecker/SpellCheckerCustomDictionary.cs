@@ -12,12 +12,12 @@ namespace DevExpress.XtraSpellChecker
     /// </summary>
     public class SpellCheckerCustomDictionary : ISpellCheckerDictionary
     {
-        private readonly string dictionaryPath;
-        private readonly HashSet<string> words = new HashSet<string>();
+        private readonly string _dictionaryPath;
+        private readonly HashSet<string> _words = new HashSet<string>();
 
         public SpellCheckerCustomDictionary(string dictionaryPath, CultureInfo culture)
         {
-            this.dictionaryPath = dictionaryPath;
+            _dictionaryPath = dictionaryPath;
             Culture = culture;
         }
 
@@ -28,12 +28,12 @@ namespace DevExpress.XtraSpellChecker
         /// </summary>
         public void Load()
         {
-            words.UnionWith(File.ReadAllLines(dictionaryPath).Select(o => o.Trim()).Where(o => o.Length > 0));
+            _words.UnionWith(File.ReadAllLines(_dictionaryPath).Select(o => o.Trim()).Where(o => o.Length > 0));
         }
 
         public bool Contains(string word)
         {
-            return words.Contains(word);
+            return _words.Contains(word);
         }
     }
 }
