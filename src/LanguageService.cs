@@ -62,7 +62,7 @@ namespace PELDEBEX.Client.Language
             // it is given an empty language name.
             initCulture = new CultureInfo(CultureInfo.CurrentCulture.Name, true);
 
-            Logger.LogDebug("Project Culture Info:{Culture}");
+            Logger.LogDebug("Project Culture Info:{Culture}", initCulture);
 
             languageFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Language");
             if (!Directory.Exists(languageFolder))

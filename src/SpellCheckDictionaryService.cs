@@ -119,11 +119,17 @@ namespace PELDEBEX.Client.Language
         }
 
         /// <summary>
-        /// A neutral culture name such as "de" has no second part, so the file name index throws.
+        /// A culture name with no region part, such as the neutral "de" or the invariant culture,
+        /// has no word list file name, so null is returned.
         /// </summary>
         private static ISpellCheckerDictionary GetCustomDictionaryForRemote(CultureInfo cultureInfo)
         {
             var cultureInfoInAvailableList = cultureInfo.Name.Split('-');
+            if (cultureInfoInAvailableList.Length < 2)
+            {
+                return null;
+            }
+
             var filePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
                     "PELDEBEX.Client.TaticalSystem", "Dictionary");
             if (!Directory.Exists(filePath))

@@ -49,6 +49,14 @@ namespace PELDEBEX.Client.Language.Tests
         }
 
         [Fact]
+        public void ACultureWithNoRegionGetsNoWordList()
+        {
+            var dictionary = Assert.Single(SpellCheckDictionaryService.GetSpellCheckDictionaries(new CultureInfo("de")));
+
+            Assert.True(dictionary.Contains("hello"));
+        }
+
+        [Fact]
         public void WordsInTheUsersListAreAccepted()
         {
             var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
