@@ -30,7 +30,7 @@ namespace PELDEBEX.Client.Language
             _addedCustomDictionaries = new Dictionary<CultureInfo, ISpellCheckerDictionary>();
             _addedCustomDictionariesForRemote = new Dictionary<CultureInfo, ISpellCheckerDictionary>();
             _invariantLanguageDictionary = LoadDictionaryByCulture(CultureInfo.InvariantCulture, "en_US");
-            _supportedCultures = FindSupportedDictionaries2();
+            _supportedCultures = FindSupportedDictionaries();
         }
 
         /// <summary>
@@ -124,8 +124,8 @@ namespace PELDEBEX.Client.Language
         /// </summary>
         private static ISpellCheckerDictionary GetCustomDictionaryForRemote(CultureInfo cultureInfo)
         {
-            var cultureInfoInAvailableList = cultureInfo.Name.Split('-');
-            if (cultureInfoInAvailableList.Length < 2)
+            var cultureNameParts = cultureInfo.Name.Split('-');
+            if (cultureNameParts.Length < 2)
             {
                 return null;
             }
@@ -137,13 +137,13 @@ namespace PELDEBEX.Client.Language
                 Directory.CreateDirectory(filePath);
             }
             
-            var dictionaryfilePath = Path.Combine(filePath, @"PELDEBEX.Client." + cultureInfoInAvailableList[0] + "_" + cultureInfoInAvailableList[1] + ".dic");
-            Logger.LogInformation("RemoteLogging, the点检字典路径为:{DictionaryFilePath}", dictionaryfilePath);
+            var dictionaryFilePath = Path.Combine(filePath, @"PELDEBEX.Client." + cultureNameParts[0] + "_" + cultureNameParts[1] + ".dic");
+            Logger.LogInformation("RemoteLogging, the点检字典路径为:{DictionaryFilePath}", dictionaryFilePath);
 
             // The list is created even when its file does not exist yet; it only loads if the file
             // exists. This lets the user build up words starting from an empty list.
-            var customDictionary = new SpellCheckerCustomDictionary(@dictionaryfilePath, cultureInfo);
-            if (File.Exists(dictionaryfilePath))
+            var customDictionary = new SpellCheckerCustomDictionary(dictionaryFilePath, cultureInfo);
+            if (File.Exists(dictionaryFilePath))
             {
                 customDictionary.Load();
             }
@@ -155,7 +155,7 @@ namespace PELDEBEX.Client.Language
         /// "fr-FR". Names that match no known culture are dropped. The Dictionary folder must
         /// exist, or GetDirectories throws.
         /// </summary>
-        private static IList<CultureInfo> FindSupportedDictionaries2()
+        private static IList<CultureInfo> FindSupportedDictionaries()
         {
             var dictionaryNames = Directory.GetDirectories(Path.Combine(_dictionaryPath, "Dictionary"));
             var existingDictionaries = dictionaryNames
