@@ -150,16 +150,12 @@ namespace PELDEBEX.Client.Language
                         var resourceFileName = Path.GetFileName(file);
                         Logger.LogDebug("Found the Resource File:{File}", resourceFileName);
 
-                        // Check if DefaultLanguage matches
-                        var result = string.Compare(resourceFileName, "Language.zh-CN.resources",
-                            StringComparison.OrdinalIgnoreCase) == 0;
-
                         // The last matching file read sets DefaultLanguageCode. If no file
                         // matches, it stays as it was before loading.
-                        if (result)
+                        if (string.Compare(resourceFileName, "Language.zh-CN.resources",
+                            StringComparison.OrdinalIgnoreCase) == 0)
                         {
                             DefaultLanguageCode = locale;
-                            break;
                         }
 
                         break;
@@ -174,16 +170,15 @@ namespace PELDEBEX.Client.Language
         /// Maps a display name back to its locale key, for example "English" to "en-US". An unknown
         /// name gives null, which Apply passes straight to the CultureInfo constructor.
         /// </summary>
-        private static string GetLanguageCode(string langeuage)
+        private static string GetLanguageCode(string language)
         {
-            if (string.IsNullOrEmpty(langeuage))
+            if (string.IsNullOrEmpty(language))
             {
                 return initCulture!.Name;
             }
 
-            var result = data!.Where(o => o.Value == langeuage).Select(o => o.Key)
-                .FirstOrDefault();
-            return result!;
+            return data!.Where(o => o.Value == language).Select(o => o.Key)
+                .FirstOrDefault()!;
         }
 
         /// <summary>
